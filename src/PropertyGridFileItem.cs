@@ -1,0 +1,45 @@
+using System;
+using System.Drawing.Design;
+using System.ComponentModel;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+
+using Zenrolor.Gui.Edit.Dialog;
+
+namespace Zenrolor.Controls.Compressor
+{
+    public class PropertyGridFileItem : UITypeEditor
+    {
+        public override UITypeEditorEditStyle GetEditStyle(
+        System.ComponentModel.ITypeDescriptorContext context)
+        {
+            return UITypeEditorEditStyle.Modal;
+        }
+
+        public override object EditValue(
+        ITypeDescriptorContext context, IServiceProvider provider, object value)
+        {
+            // UITypeEditor must use an object "provider" when calling EditValue,
+            // Use this object to get a pointer to the edit svc at run-time
+            IWindowsFormsEditorService edSvc = (IWindowsFormsEditorService)
+                provider.GetService(typeof(IWindowsFormsEditorService));
+
+            if (edSvc != null)
+            {
+                FrmStation fileDlg = new FrmStation();
+                if (fileDlg.ShowDialog().Equals(DialogResult.OK))
+                {
+                    Station s = new Station();
+                    s.StationID = fileDlg.StationID;
+                    s.StationName = fileDlg.StationName;
+
+                    return fileDlg.StationID+":"+fileDlg.StationName;
+                }
+            }
+
+
+            return value;
+        }
+
+    }
+}
