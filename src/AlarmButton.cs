@@ -18,10 +18,13 @@ using ICSharpCode.Core;
 using Zenrolor.Compressor.Station;
 using Zenrolor.Compressor.Entity;
 using Zenrolor.Gui.Common;
+using Zenrolor.Basic;
+using Zenrolor.Codd.Session;
+using System.Data;
 
 namespace Zenrolor.Controls.Compressor
 {
-    [ToolboxBitmap(typeof(Button))]
+    [ToolboxBitmap(typeof(System.Windows.Forms.Button))]
     public partial class AlarmButton : Zenrolor.Controls.Default.Button, Zenrolor.Controls.Base.IPurviewControl
     {
         #region control properties
@@ -250,14 +253,14 @@ namespace Zenrolor.Controls.Compressor
             get { return _mcVisible; }
             // In the designer the control stays visible so it can still be edited; at run time the
             // stored flag is applied.
-            set { _mcVisible = value; if (Site.DesignMode) { Visible = true; } else { Visible = _mcVisible; } }
+            set { _mcVisible = value; if (DesignMode) { Visible = true; } else { Visible = _mcVisible; } }
         }
         private bool _mcEnabled = true;
         [Description("是否可用"), Category("Behavior")]
         public bool MCEnabled
         {
             get { return _mcEnabled; }
-            set { _mcEnabled = value; if (Site.DesignMode) { Enabled = true; } else { Enabled = _mcEnabled; } }
+            set { _mcEnabled = value; if (DesignMode) { Enabled = true; } else { Enabled = _mcEnabled; } }
         }
 
         [Description("是否控制权限"), Category("Behavior")]
@@ -455,8 +458,41 @@ namespace Zenrolor.Controls.Compressor
             return temp * 16;
         }
 
+        /// <summary>
+        /// 本次更新中已记录的报警，后面的字再调用时不重复记录
+        /// </summary>
+        private List<AlarmInfo> savedAlarm = new List<AlarmInfo>();
+
+        /// <summary>
+        /// 把本次更新新增的报警记入配置库的报警记录表
+        /// </summary>
         private void AlarmSave()
         {
+            savedAlarm.RemoveAll(delegate(AlarmInfo a) { return !InsertAlarm.Contains(a); });
+            try
+            {
+                DbHelper dbHelper = DataSourceFactory.Instance.GetDbHelper(DataSourceFactory.MCDbType.Configuration);
+                foreach (AlarmInfo ai in InsertAlarm)
+                {
+                    if (savedAlarm.Contains(ai))
+                    {
+                        continue;
+                    }
+                    dbHelper.ClearParameter();
+                    dbHelper.CommandType = CommandType.Text;
+                    dbHelper.CommandText = "INSERT INTO T_AlarmRecord (AlarmUnit, AlarmIndex, AlarmString, AlarmTime) VALUES (@AlarmUnit, @AlarmIndex, @AlarmString, @AlarmTime)";
+                    dbHelper.AddParameter("@AlarmUnit", ai.AlarmUnit);
+                    dbHelper.AddParameter("@AlarmIndex", ai.AlarmIndex);
+                    dbHelper.AddParameter("@AlarmString", ai.AlarmString);
+                    dbHelper.AddParameter("@AlarmTime", ai.AlarmTime);
+                    dbHelper.ToScalar();
+                    savedAlarm.Add(ai);
+                }
+            }
+            catch (Exception ex)
+            {
+                LoggingService.Error("报警记录保存失败" + ex.ToString());
+            }
         }
 
         /// <summary>

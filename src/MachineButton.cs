@@ -329,7 +329,7 @@ namespace Zenrolor.Controls.Compressor
                     _stationone = value;
 
                    
-                    this.machine.StationOne.Data = ParaFormart(_mcvalue1, this.machine.StationOne.ParaCount);
+                    Machine.StationOne.Data = ParaFormart(_mcvalue1, Machine.StationOne.ParaCount);
                     OnRerefreshData();
                 }
                 else
@@ -368,7 +368,7 @@ namespace Zenrolor.Controls.Compressor
                 {
                     _stationtwo = value;
 
-                    this.machine.StationTwo.Data = ParaFormart(_mcvalue1, this.machine.StationTwo.ParaCount);
+                    Machine.StationTwo.Data = ParaFormart(_mcvalue1, Machine.StationTwo.ParaCount);
 
                 }
                 else
@@ -393,6 +393,8 @@ namespace Zenrolor.Controls.Compressor
 
             headindex = headindex + 2;
 
+            //作业完成标志：2为完成，上传后PLC重置为1
+            s.NewFlag = ConvertToInt(obj, headindex) == 2;
             headindex = headindex + 2;
 
             s.ProductOkNg = ConvertToInt(obj, headindex);
@@ -419,7 +421,7 @@ namespace Zenrolor.Controls.Compressor
                 para.MinValue = ConvertToString(obj, headindex + 4);
                 para.result = ConvertToInt(obj, headindex + 6);
                 para.Remark = ConvertToString(obj, headindex + 8);
-                headindex = headindex + 8;
+                headindex = headindex + 10;
                 s.SavedataList.Add(para);
 
             }
@@ -631,7 +633,7 @@ namespace Zenrolor.Controls.Compressor
             set
             {
                 _mcVisible = value;
-                if (this.Site.DesignMode)
+                if (this.DesignMode)
                 {
                     this.Visible = true;
                 }
@@ -653,7 +655,7 @@ namespace Zenrolor.Controls.Compressor
             set
             {
                 _mcEnabled = value;
-                if (this.Site.DesignMode)
+                if (this.DesignMode)
                 {
                     this.Enabled = true;
                 }

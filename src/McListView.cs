@@ -207,7 +207,7 @@ namespace Zenrolor.Controls.Compressor
             set
             {
                 _mcVisible = value;
-                if (this.Site.DesignMode)
+                if (this.DesignMode)
                 {
                     this.Visible = true;
                 }
@@ -229,7 +229,7 @@ namespace Zenrolor.Controls.Compressor
             set
             {
                 _mcEnabled = value;
-                if (this.Site.DesignMode)
+                if (this.DesignMode)
                 {
                     this.Enabled = true;
                 }

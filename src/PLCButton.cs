@@ -132,7 +132,7 @@ namespace Zenrolor.Controls.Compressor
                 _mcVisible = value;
                 // In design mode the control is always shown so it can still be edited. The stored
                 // flag is kept, but Visible follows it only at run time.
-                if (this.Site.DesignMode)
+                if (this.DesignMode)
                 {
                     this.Visible = true;
                 }
@@ -153,7 +153,7 @@ namespace Zenrolor.Controls.Compressor
                 _mcEnabled = value;
                 // Enabled works the same way as MCVisible: it is forced on in the designer and
                 // follows the stored flag at run time.
-                if (this.Site.DesignMode)
+                if (this.DesignMode)
                 {
                     this.Enabled = true;
                 }

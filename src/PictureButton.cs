@@ -15,7 +15,7 @@ using Zenrolor.Controls.Default;
 
 namespace Zenrolor.Controls.Compressor
 {
-    [ToolboxBitmap(typeof(Button))]
+    [ToolboxBitmap(typeof(System.Windows.Forms.Button))]
     public partial class PictureButton : PLCButton, Zenrolor.Controls.Base.IPurviewControl
     {
         #region control properties
@@ -183,7 +183,7 @@ namespace Zenrolor.Controls.Compressor
             get { return _mcVisible; }
             // In the designer the control stays visible so it can still be edited; at run time the
             // stored flag is applied.
-            set { _mcVisible = value; if (Site.DesignMode) { Visible = true; } else { Visible = _mcVisible; } }
+            set { _mcVisible = value; if (DesignMode) { Visible = true; } else { Visible = _mcVisible; } }
         }
         private bool _mcEnabled = true;
         [Description("是否可用"), Category("Behavior")]
@@ -191,7 +191,7 @@ namespace Zenrolor.Controls.Compressor
         {
             get { return _mcEnabled; }
             // Same rule as MCVisible: always enabled in the designer, stored flag at run time.
-            set { _mcEnabled = value; if (Site.DesignMode) { Enabled = true; } else { Enabled = _mcEnabled; } }
+            set { _mcEnabled = value; if (DesignMode) { Enabled = true; } else { Enabled = _mcEnabled; } }
         }
 
         [Description("是否控制权限"), Category("Behavior")]
