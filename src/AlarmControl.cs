@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ICSharpCode.Core;
 
 
 using Zenrolor.Compressor.Entity;
@@ -47,7 +48,10 @@ namespace Zenrolor.Controls.Compressor
                 {
                     lock (sysnc)
                     {
-                        _instance = new AlarmControl();
+                        if (_instance == null)
+                        {
+                            _instance = new AlarmControl();
+                        }
                     }
                 }
                 return _instance;
@@ -93,6 +97,7 @@ namespace Zenrolor.Controls.Compressor
             }
             catch (Exception ex)
             {
+                LoggingService.Error("报警文本读取失败：" + ConSection + ex.ToString());
             }
         }
 

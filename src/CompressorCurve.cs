@@ -241,6 +241,7 @@ namespace Zenrolor.Controls.Compressor
             set
             {
                 intFontSize = value;
+                _font = null;
                 Invalidate();
             }
         }

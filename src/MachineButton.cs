@@ -194,7 +194,7 @@ namespace Zenrolor.Controls.Compressor
             }
             catch (Exception ex)
             {
-                LoggingService.Error("网络服务器请求失败");
+                LoggingService.Error("网络服务器请求失败" + ex.ToString());
             }
 
         }
@@ -211,8 +211,9 @@ namespace Zenrolor.Controls.Compressor
                     machine.MachineName = dt_MachineTabl.Rows[0]["machinename"].ToString();
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                LoggingService.Error("机台信息获取错误：" + ex.ToString());
             }
 
             DataTable dt_StationTabl = ds.Tables[1];
@@ -231,7 +232,7 @@ namespace Zenrolor.Controls.Compressor
                     machine.StationOne.NGTakeStation = Convert.ToInt32(dt_StationTabl.Rows[0]["IsNGStation"]) > 0 ? true : false;
                 }
             }
-            catch (Exception ex) { }
+            catch (Exception ex) { LoggingService.Error("工位参数获取错误：" + ex.ToString()); }
 
             try
             {
@@ -247,7 +248,7 @@ namespace Zenrolor.Controls.Compressor
                     machine.StationTwo.NGTakeStation = Convert.ToInt32(dt_StationTabl.Rows[1]["IsNGStation"]) > 0 ? true : false;
                 }
             }
-            catch (Exception ex) { }
+            catch (Exception ex) { LoggingService.Error("工位参数获取错误：" + ex.ToString()); }
 
         }
 
@@ -256,13 +257,15 @@ namespace Zenrolor.Controls.Compressor
         {
             if (machine.StationOne.Data.NewFlag)
             {
+                machine.StationOne.Data.NewFlag = false;
                 ResetPLCState(StationOneAdrress);
-                ThreadPool.QueueUserWorkItem(SaveStationdata, machine.StationOne);
+                ThreadPool.QueueUserWorkItem(SaveStationdata, machine.StationOne.Copy());
             }
             if (machine.StationTwo.Data.NewFlag)
             {
+                machine.StationTwo.Data.NewFlag = false;
                 ResetPLCState(StationTwoAddress);
-                ThreadPool.QueueUserWorkItem(SaveStationdata, machine.StationTwo);
+                ThreadPool.QueueUserWorkItem(SaveStationdata, machine.StationTwo.Copy());
             }
 
             if (ReshreshStationData != null)
@@ -301,6 +304,11 @@ namespace Zenrolor.Controls.Compressor
              IStation handler = o2 as IStation;
 
              handler = ReflectClass(className);
+            if (handler == null)
+            {
+                LoggingService.Debug("工位类型不存在" + className + "  工位：" + station.StationName);
+                return;
+            }
             handler.HandleData(station);
         }
 
@@ -324,7 +332,7 @@ namespace Zenrolor.Controls.Compressor
                 Console.WriteLine("读取第" + time.ToString()+"次   时间："+DateTime.Now.ToString());
                 time++;
                 object[] _mcvalue1;
-                if (TryObject(value, out _mcvalue1))
+                if (TryObject(value, out _mcvalue1) && Machine != null)
                 {
                     _stationone = value;
 
@@ -364,11 +372,12 @@ namespace Zenrolor.Controls.Compressor
                 }
 
                 object[] _mcvalue1;
-                if (TryObject(value, out _mcvalue1))
+                if (TryObject(value, out _mcvalue1) && Machine != null)
                 {
                     _stationtwo = value;
 
                     Machine.StationTwo.Data = ParaFormart(_mcvalue1, Machine.StationTwo.ParaCount);
+                    OnRerefreshData();
 
                 }
                 else

@@ -51,6 +51,7 @@ namespace Zenrolor.Controls.Compressor
             container.Add(this);
 
             InitializeComponent();
+            InitColum();
         }
 
         private void InitColum()

@@ -16,7 +16,7 @@ using Zenrolor.Controls.Default;
 namespace Zenrolor.Controls.Compressor
 {
     [ToolboxBitmap(typeof(System.Windows.Forms.Button))]
-    public partial class PictureButton : PLCButton, Zenrolor.Controls.Base.IPurviewControl
+    public partial class PictureButton : PLCButton, Zenrolor.Controls.Base.IPurviewControl, IBaseControl
     {
         #region control properties
         /// <summary>
@@ -73,6 +73,7 @@ namespace Zenrolor.Controls.Compressor
             }
             set
             {
+                this._mcvalue = value;
                 // Convert.ToInt32 turns null into 0, so a missing value shows ImageOld. A value
                 // that cannot be converted throws out of the setter and leaves the image
                 // unchanged.

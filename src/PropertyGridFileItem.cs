@@ -26,14 +26,16 @@ namespace Zenrolor.Controls.Compressor
 
             if (edSvc != null)
             {
-                FrmStation fileDlg = new FrmStation();
-                if (fileDlg.ShowDialog().Equals(DialogResult.OK))
+                using (FrmStation fileDlg = new FrmStation())
                 {
-                    Station s = new Station();
-                    s.StationID = fileDlg.StationID;
-                    s.StationName = fileDlg.StationName;
+                    if (fileDlg.ShowDialog().Equals(DialogResult.OK))
+                    {
+                        Station s = new Station();
+                        s.StationID = fileDlg.StationID;
+                        s.StationName = fileDlg.StationName;
 
-                    return fileDlg.StationID+":"+fileDlg.StationName;
+                        return fileDlg.StationID+":"+fileDlg.StationName;
+                    }
                 }
             }
 

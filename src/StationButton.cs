@@ -247,7 +247,7 @@ namespace Zenrolor.Controls.Compressor
             lock (read)
             {
                 StationInfo.Data.NewFlag = false;
-                ThreadPool.QueueUserWorkItem(SaveStationdata, StationInfo);
+                ThreadPool.QueueUserWorkItem(SaveStationdata, StationInfo.Copy());
             }
 
         }
@@ -256,7 +256,7 @@ namespace Zenrolor.Controls.Compressor
         {
             lock (read)
             {
-                ThreadPool.QueueUserWorkItem(PreStationWork, StationInfo);
+                ThreadPool.QueueUserWorkItem(PreStationWork, StationInfo.Copy());
             }
 
         }

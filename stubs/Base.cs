@@ -5,10 +5,11 @@ using System.ComponentModel;
 namespace Zenrolor.Controls.Base
 {
     /// <summary>
-    /// 面板控件
+    /// 面板控件，运行时经此接口给控件的 MCValue 赋值
     /// </summary>
     public interface IBaseControl
     {
+        object MCValue { get; set; }
     }
 
     /// <summary>

@@ -32,8 +32,13 @@ namespace Zenrolor.Controls.Compressor.Tests
 
             button.MCValue = 1;
             Assert.Same(button.ImageNew, button.Image);
+            Assert.Equal(1, button.MCValue);
             button.MCValue = 0;
             Assert.Same(button.ImageOld, button.Image);
+
+            // 运行时经 IBaseControl 赋值
+            ((IBaseControl)button).MCValue = 1;
+            Assert.Same(button.ImageNew, button.Image);
         }
 
         [Fact]

@@ -112,6 +112,22 @@ namespace Zenrolor.Controls.Compressor.Tests
         }
 
         [Fact]
+        public void StationButton_NextScanDoesNotChangeTheRecordBeingSaved()
+        {
+            StationButton button = Station("1:壳体压装");
+            for (int i = 0; i < 5; i++)
+            {
+                object[] words = Words(Connected | BarcodeFlag, "YS-SAVE-03");
+                words[2] = 1;
+                button.MCValue = words;
+                button.MCValue = Words(Connected | BarcodeFlag, "YS-NEXT-03");
+            }
+
+            Assert.True(TestWords.WaitFor(() => TestWords.Query("SELECT * FROM T_Data_ST01 WHERE ProductBarcode = 'YS-SAVE-03'").Rows.Count == 5));
+            Assert.Equal(0, TestWords.Query("SELECT * FROM T_Data_ST01 WHERE ProductBarcode = 'YS-NEXT-03'").Rows.Count);
+        }
+
+        [Fact]
         public void StationButton_WorkRequestGetsVerdictFromPreviousStation()
         {
             TestWords.Query("INSERT INTO T_Data_ST01 (ProductBarcode, ProductOkNg) VALUES ('YS-OK', 1)");

@@ -53,5 +53,13 @@ namespace Zenrolor.Compressor.Entity
         /// 工位断面数据
         /// </summary>
         public stationPara Data { get; set; } = new stationPara();
+
+        /// <summary>
+        /// 当前断面数据的副本，交给工位处理线程，下次扫描替换 Data 时不受影响
+        /// </summary>
+        public StationInfo Copy()
+        {
+            return (StationInfo)MemberwiseClone();
+        }
     }
 }
