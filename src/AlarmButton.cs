@@ -285,7 +285,7 @@ namespace Zenrolor.Controls.Compressor
                 return false;
             }
             InsertAlarm.Clear();
-            bool allisZero = false;
+            bool hasAlarm = false;
             // On the first update there is no previous snapshot, so every word is treated as 0 and
             // every set bit becomes a new alarm. The snapshot length is fixed by this first array,
             // so later arrays must not be longer.
@@ -306,7 +306,7 @@ namespace Zenrolor.Controls.Compressor
                 {
                     // The flag becomes true when any word is nonzero and is returned as the
                     // result.
-                    allisZero = true;
+                    hasAlarm = true;
                 }
                 if (newVal != oldVal)
                 {
@@ -322,7 +322,7 @@ namespace Zenrolor.Controls.Compressor
                     }
                 }
             }
-            return allisZero;
+            return hasAlarm;
         }
 
         #region alarm bits
@@ -335,7 +335,7 @@ namespace Zenrolor.Controls.Compressor
         /// </summary>
         private void ChangebitIndex(int oldValue, int newValue, int wordindex)
         {
-            int wordStartIndex_1 = wordStartIndex(wordindex);
+            int startIndex = wordStartIndex(wordindex);
             string oldString = intTo16bit(oldValue);
             string newString = intTo16bit(newValue);
             for (int m = 0; m < 16; m++)
@@ -349,11 +349,11 @@ namespace Zenrolor.Controls.Compressor
                 {
                     if (newbit == 0)
                     {
-                        reduceBit.Add(wordStartIndex_1 + m);
+                        reduceBit.Add(startIndex + m);
                     }
                     else
                     {
-                        addBit.Add(wordStartIndex_1 + m);
+                        addBit.Add(startIndex + m);
                     }
                 }
             }

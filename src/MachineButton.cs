@@ -128,12 +128,12 @@ namespace Zenrolor.Controls.Compressor
                     return;
                 }
 
-                object[] _mcvalue1;
-                if (TryObject(value, out _mcvalue1))
+                object[] values;
+                if (TryObject(value, out values))
                 {
                     _mcvalue = value;
 
-                    DataFormat(_mcvalue1);
+                    DataFormat(values);
                     SetText();
                 }
                 else
@@ -331,13 +331,13 @@ namespace Zenrolor.Controls.Compressor
                 }
                 Console.WriteLine("读取第" + time.ToString()+"次   时间："+DateTime.Now.ToString());
                 time++;
-                object[] _mcvalue1;
-                if (TryObject(value, out _mcvalue1) && Machine != null)
+                object[] values;
+                if (TryObject(value, out values) && Machine != null)
                 {
                     _stationone = value;
 
                    
-                    Machine.StationOne.Data = ParaFormart(_mcvalue1, Machine.StationOne.ParaCount);
+                    Machine.StationOne.Data = ParaFormart(values, Machine.StationOne.ParaCount);
                     OnRerefreshData();
                 }
                 else
@@ -371,12 +371,12 @@ namespace Zenrolor.Controls.Compressor
                     return;
                 }
 
-                object[] _mcvalue1;
-                if (TryObject(value, out _mcvalue1) && Machine != null)
+                object[] values;
+                if (TryObject(value, out values) && Machine != null)
                 {
                     _stationtwo = value;
 
-                    Machine.StationTwo.Data = ParaFormart(_mcvalue1, Machine.StationTwo.ParaCount);
+                    Machine.StationTwo.Data = ParaFormart(values, Machine.StationTwo.ParaCount);
                     OnRerefreshData();
 
                 }

@@ -302,18 +302,18 @@ namespace Zenrolor.Controls.Compressor
         {
 
             this.Items.Clear();
-            int Disorder = 1;
+            int serialNo = 1;
             foreach (AlarmInfo Alarm in AlarmList)
             {
 
                 ListViewItem lsvitem = new ListViewItem();
 
-                lsvitem.Text = Disorder.ToString();
+                lsvitem.Text = serialNo.ToString();
                 lsvitem.SubItems.Add(Alarm.AlarmString);
 
                 lsvitem.SubItems.Add(Alarm.AlarmTime.ToString("HH:mm:ss"));
                 this.Items.Add(lsvitem);
-                Disorder++;
+                serialNo++;
             }
 
         }

@@ -446,7 +446,7 @@ namespace Zenrolor.Controls.Compressor
             int index = 0;
             //连接状态及动作状态
             ArrayList dataIO = ConvertToBit(obj, index);
-            Array(dataIO);
+            SetStatus(dataIO);
             stationPara.Restart = (Convert.ToInt32(dataIO[2]) == 1 ? true : false);
             stationPara.ReWork = (Convert.ToInt32(dataIO[6]) == 1 ? true : false);
             stationPara.DP_OpenFlag = (Convert.ToInt32(dataIO[7]) == 1 ? true : false);
@@ -670,7 +670,7 @@ namespace Zenrolor.Controls.Compressor
         /// 状态信息获取
         /// </summary>
         /// <param name="array"></param>
-        private void Array(ArrayList array)
+        private void SetStatus(ArrayList array)
         {
             try
             {
