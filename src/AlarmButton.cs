@@ -454,8 +454,7 @@ namespace Zenrolor.Controls.Compressor
         /// </summary>
         private int wordStartIndex(int wordIndex)
         {
-            int temp = wordIndex % UnitLengh;
-            return temp * 16;
+            return wordIndex % UnitLengh * 16;
         }
 
         /// <summary>
@@ -501,9 +500,7 @@ namespace Zenrolor.Controls.Compressor
         /// </summary>
         private string intTo16bit(int data)
         {
-            string sourceString = Convert.ToString(data, 2);
-            string complement = sourceString.PadLeft(16, '0');
-            return complement;
+            return Convert.ToString(data, 2).PadLeft(16, '0');
         }
         #endregion
 

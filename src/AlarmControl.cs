@@ -60,23 +60,17 @@ namespace Zenrolor.Controls.Compressor
 
         private void InitAlarmString()
         {
-            string ConSection = "Setting/Unit1";
-            ConfigAlarm(ConSection, AlarmString1);
+            ConfigAlarm("Setting/Unit1", AlarmString1);
 
-            string ConSection2 = "Setting/Unit2";
-            ConfigAlarm(ConSection2, AlarmString2);
+            ConfigAlarm("Setting/Unit2", AlarmString2);
 
-            string ConSection3 = "Setting/Unit3";
-            ConfigAlarm(ConSection3, AlarmString3);
+            ConfigAlarm("Setting/Unit3", AlarmString3);
 
-            string ConSection4 = "Setting/Unit4";
-            ConfigAlarm(ConSection4, AlarmString4);
+            ConfigAlarm("Setting/Unit4", AlarmString4);
 
-            string ConSection5 = "Setting/Unit5";
-            ConfigAlarm(ConSection5, AlarmString5);
+            ConfigAlarm("Setting/Unit5", AlarmString5);
 
-            string ConSection6 = "Setting/Unit6";
-            ConfigAlarm(ConSection6, AlarmString6);
+            ConfigAlarm("Setting/Unit6", AlarmString6);
 
          }
        public bool AlarmChange { get; set; }

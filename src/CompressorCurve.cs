@@ -431,7 +431,7 @@ namespace Zenrolor.Controls.Compressor
 
             for (int i = 0; i < 9; i++)
             {
-                double dbvalue = (double) (i - Xmid)*(double) _xPointCount/Xmid;
+                double dbvalue = (double) (i - Xmid)*_xPointCount/Xmid;
                 g.DrawString(dbvalue.ToString(), _font, axisBrush,
                              r.Left + (i + 1)*r.Width/_xduan - dbvalue.ToString().Length*5, r.Top + r.Height/6*5 + 2);
 
@@ -480,7 +480,7 @@ namespace Zenrolor.Controls.Compressor
 
             SolidBrush textBrush = new SolidBrush(clrTextColor);
             // graph title
-            g.DrawString(strTitle, _font, textBrush, (float) (r.Width/2 + strTitle.Length), r.Top + 15);
+            g.DrawString(strTitle, _font, textBrush, r.Width/2 + strTitle.Length, r.Top + 15);
 
             g.DrawString("压力： " + CurrentXYValue.yvalue + "Kg  位移：" + CurrentXYValue.xvalue + "mm", _font, textBrush,
                          r.Left + 5, r.Top + 15);
@@ -549,8 +549,7 @@ namespace Zenrolor.Controls.Compressor
             for (int i = 0; i < 2; i++)
                 b[i + 2] = bb2[i];
 
-            float fff = BitConverter.ToSingle(b, 0);
-            return fff*flag;
+            return BitConverter.ToSingle(b, 0)*flag;
         }
 
         private object[] floatToObject(float ff)

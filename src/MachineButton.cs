@@ -188,7 +188,7 @@ namespace Zenrolor.Controls.Compressor
                 string orderSql = @"Exec SP_Pro_getMachine @MachineID";
                 dbHelper.AddParameter("@MachineID", MCMachine);
                 dbHelper.CommandText = orderSql;
-                DataSet resultDataSet = (DataSet)dbHelper.ToDataSet();
+                DataSet resultDataSet = dbHelper.ToDataSet();
 
                 GetInfoName(resultDataSet);
             }
@@ -297,13 +297,7 @@ namespace Zenrolor.Controls.Compressor
                 return;
             }
             string className = station.StationType;
-            Assembly executingAssembly = Assembly.GetExecutingAssembly();
-            string classFullName = "Zenrolor.Compressor.Station." + className;
-            object o2 = executingAssembly.CreateInstance(classFullName, true);
-
-             IStation handler = o2 as IStation;
-
-             handler = ReflectClass(className);
+            IStation handler = ReflectClass(className);
             if (handler == null)
             {
                 LoggingService.Debug("工位类型不存在" + className + "  工位：" + station.StationName);
@@ -458,10 +452,7 @@ namespace Zenrolor.Controls.Compressor
         {
             try
             {
-               float value = convertTofloat(obj, index);
-
-               int result=Convert.ToInt32(value);
-               return result;
+               return Convert.ToInt32(convertTofloat(obj, index));
             }
             catch
             {
@@ -499,8 +490,7 @@ namespace Zenrolor.Controls.Compressor
             int state = ConvertToInt(obj, 0);
             State = stateString(state);
 
-            float productCount = convertTofloat(obj, 2);
-            this.productCount = Convert.ToInt32(productCount).ToString();
+            productCount = Convert.ToInt32(convertTofloat(obj, 2)).ToString();
 
         }
 
@@ -716,8 +706,7 @@ namespace Zenrolor.Controls.Compressor
                 {
                     c[i + 2] = l[i];
                 }
-                Single result = BitConverter.ToSingle(c, 0);
-                return result;
+                return BitConverter.ToSingle(c, 0);
             }
             catch
             {
@@ -806,9 +795,7 @@ namespace Zenrolor.Controls.Compressor
             }
 
 
-            IStation instance = (IStation)Activator.CreateInstance(type);
-
-            return instance;
+            return (IStation)Activator.CreateInstance(type);
         }
 
         #endregion

@@ -30,10 +30,6 @@ namespace Zenrolor.Controls.Compressor
                 {
                     if (fileDlg.ShowDialog().Equals(DialogResult.OK))
                     {
-                        Station s = new Station();
-                        s.StationID = fileDlg.StationID;
-                        s.StationName = fileDlg.StationName;
-
                         return fileDlg.StationID+":"+fileDlg.StationName;
                     }
                 }

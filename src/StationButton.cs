@@ -205,28 +205,27 @@ namespace Zenrolor.Controls.Compressor
         /// </summary>
         void GetInfoName(DataTable dt)
         {
-            DataTable ResultTable = dt;
             try
             {
                 _stationInfo = new Zenrolor.Compressor.Entity.StationInfo();
-                if ((ResultTable != null) && (ResultTable.Rows.Count > 0))
+                if ((dt != null) && (dt.Rows.Count > 0))
                 {
-                    _stationInfo.stationID = ResultTable.Rows[0]["StationID"].ToString();
-                    _stationInfo.StationCode = ResultTable.Rows[0]["StationCode"].ToString();
-                    _stationInfo.StationName = ResultTable.Rows[0]["StationName"].ToString();
-                    _stationInfo.TableName = ResultTable.Rows[0]["TableName"].ToString();
-                    _stationInfo.PreTableName = ResultTable.Rows[0]["PreTableName"].ToString();
-                    _stationInfo.ParaCount = Convert.ToInt32(ResultTable.Rows[0]["paraCount"]);
-                    _stationInfo.StationType = ResultTable.Rows[0]["Type_Class"].ToString();
-                    _stationInfo.lineID = ResultTable.Rows[0]["LineID"].ToString();
-                    _stationInfo.barcodeHead = ResultTable.Rows[0]["barcodeHead"].ToString();
-                    _stationInfo.IfMainline = (Convert.ToInt32(ResultTable.Rows[0]["LineTypeFlag"]) == 1 ? true : false);
-                    _stationInfo.PLCName = ResultTable.Rows[0]["PLCName"].ToString().Trim();
-                    if (ResultTable.Rows[0]["PLCBlock"].ToString() != "")
+                    _stationInfo.stationID = dt.Rows[0]["StationID"].ToString();
+                    _stationInfo.StationCode = dt.Rows[0]["StationCode"].ToString();
+                    _stationInfo.StationName = dt.Rows[0]["StationName"].ToString();
+                    _stationInfo.TableName = dt.Rows[0]["TableName"].ToString();
+                    _stationInfo.PreTableName = dt.Rows[0]["PreTableName"].ToString();
+                    _stationInfo.ParaCount = Convert.ToInt32(dt.Rows[0]["paraCount"]);
+                    _stationInfo.StationType = dt.Rows[0]["Type_Class"].ToString();
+                    _stationInfo.lineID = dt.Rows[0]["LineID"].ToString();
+                    _stationInfo.barcodeHead = dt.Rows[0]["barcodeHead"].ToString();
+                    _stationInfo.IfMainline = (Convert.ToInt32(dt.Rows[0]["LineTypeFlag"]) == 1 ? true : false);
+                    _stationInfo.PLCName = dt.Rows[0]["PLCName"].ToString().Trim();
+                    if (dt.Rows[0]["PLCBlock"].ToString() != "")
                     {
-                        _stationInfo.PLCBlock = Convert.ToInt32(ResultTable.Rows[0]["PLCBlock"]);
+                        _stationInfo.PLCBlock = Convert.ToInt32(dt.Rows[0]["PLCBlock"]);
                     }
-                    _stationInfo.NGTakeStation = Convert.ToInt32(ResultTable.Rows[0]["IsNGStation"]) > 0;
+                    _stationInfo.NGTakeStation = Convert.ToInt32(dt.Rows[0]["IsNGStation"]) > 0;
                     LoggingService.Debug("---------------------加载工位信息--------------------\r\n");
                     LoggingService.Debug("|工位序号:" + _stationInfo.stationID + ",工位编号:" + _stationInfo.StationCode +
                         ",工位名称:" + _stationInfo.StationName + ",产线编号" + _stationInfo.lineID + "|\r\n");
@@ -273,12 +272,7 @@ namespace Zenrolor.Controls.Compressor
                 return;
             }
             string ClassName = sInfo.StationType;
-            Assembly thisExe = Assembly.GetExecutingAssembly();
-            string sfullstationname = "Zenrolor.Compressor.Station." + ClassName;
-            object objstation = thisExe.CreateInstance(sfullstationname, true);
-
-            IStation Reflectstation = objstation as IStation;
-            Reflectstation = ReflectClass(ClassName);
+            IStation Reflectstation = ReflectClass(ClassName);
             if (Reflectstation == null)
             {
                 LoggingService.Debug("工位类型不存在" + ClassName + "  工位：" + sInfo.StationCode);
@@ -298,12 +292,7 @@ namespace Zenrolor.Controls.Compressor
                 return;
             }
             string ClassName = sInfo.StationType;
-            Assembly thisExe = Assembly.GetExecutingAssembly();
-            string sfullstationname = "Zenrolor.Compressor.Station." + ClassName;
-            object objstation = thisExe.CreateInstance(sfullstationname, true);
-
-            IStation Reflectstation = objstation as IStation;
-            Reflectstation = ReflectClass(ClassName);
+            IStation Reflectstation = ReflectClass(ClassName);
             if (Reflectstation == null)
             {
                 LoggingService.Debug("工位类型不存在" + ClassName + "  工位：" + sInfo.StationCode);
@@ -381,13 +370,8 @@ namespace Zenrolor.Controls.Compressor
                         return;
                     }
                     time++;
-                    object[] buffer;
-                    if (!this.TryObject(value, out buffer))
-                    {
-                        return;
-                    }
                         _mcValue = value;
-                        StationInfo.Data = ParaFormart(buffer, StationInfo.ParaCount);
+                        StationInfo.Data = ParaFormart(newValue, StationInfo.ParaCount);
                         SetText();
                         if (StationInfo.Data.AskWork)
                         {
@@ -701,8 +685,7 @@ namespace Zenrolor.Controls.Compressor
         /// <returns></returns>
         private int ConvertToInt(object[] obj, int index)
         {
-            float convertfloat = convertTofloat(obj, index);
-            return Convert.ToInt32(convertfloat);
+            return Convert.ToInt32(convertTofloat(obj, index));
         }
         /// <summary>
         /// 得到int类型的值
@@ -1104,8 +1087,7 @@ namespace Zenrolor.Controls.Compressor
                     {
                         return null;
                     }
-                    IStation testf = (IStation)(Activator.CreateInstance(t));
-                    return testf;
+                    return (IStation)Activator.CreateInstance(t);
                 }
             }
         }
