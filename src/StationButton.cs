@@ -439,7 +439,7 @@ namespace Zenrolor.Controls.Compressor
             stationPara.MaterialBarcodeUpdate = (Convert.ToInt32(dataIO[4]) == 1 ? true : false);
             index += 1;
             //作业状态
-            if ((int)obj[1] == 1)
+            if ((int)obj[dataStateIndex] == 1)
             {
             }
             //作业请求
@@ -471,7 +471,7 @@ namespace Zenrolor.Controls.Compressor
             {
                 GetBarcodeList(obj, errorTypeList, index, ref stationPara);
             }
-            index += 90;
+            index += dataLength;
             for (int i = 0; i < paraCount; i++)
             {
                 dataUnite sdata = new dataUnite();
@@ -510,7 +510,7 @@ namespace Zenrolor.Controls.Compressor
                 {
                     sinfo.ProductBarcode = Getbarcode(buffer, index, barcodeLength);
                 }
-                index += 10;
+                index += barcodeLength;
                 //子条码信息
                 if (sinfo.MaterialBarcodeUpdate)
                 {
